@@ -168,7 +168,7 @@ public class ScrollList : MonoBehaviour
 
     public void TransferToWallet(SaveEntry _saveEntry)
     {
-        LoadSaveGame.RemoveBinEntry(_saveEntry, sentToDelete: false);
+        LoadSaveGame.RemoveBinEntry(_saveEntry, deleteFile: false);
         LoadSaveGame.InsertSaveEntry(_saveEntry);
         LoadSaveGame.SaveGame();
 
@@ -177,7 +177,7 @@ public class ScrollList : MonoBehaviour
 
     public void DeleteFromBin(SaveEntry _saveEntry)
     {
-        LoadSaveGame.RemoveBinEntry(_saveEntry, sentToDelete: true);
+        LoadSaveGame.RemoveBinEntry(_saveEntry, deleteFile: true);
         LoadSaveGame.SaveGame();
 
         RefreshDisplay();
