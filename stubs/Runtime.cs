@@ -65,7 +65,7 @@ namespace UnityEngine
         public static void Save() { File.WriteAllLines(path, Values.Select(p => p.Key + "=" + p.Value)); }
     }
 
-    public enum ScreenOrientation { Portrait, LandscapeLeft }
+    public enum ScreenOrientation { AutoRotation, Portrait, LandscapeLeft }
 
     public static class Screen
     {
