@@ -66,6 +66,7 @@ public class DateSelector : MonoBehaviour
                 index = 0;
                 break;
         }
+        GetData();
     }
 
     void Update()

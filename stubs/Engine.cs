@@ -134,6 +134,8 @@ namespace UnityEngine
 
     public class Component : Object
     {
+        static int added;
+        internal readonly int order = added++;
         public GameObject gameObject;
         public Transform transform { get { return gameObject.transform; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
@@ -242,7 +244,7 @@ namespace UnityEngine
 
         static List<MonoBehaviour> Behaviours()
         {
-            return SceneManager.ActiveObjects().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+            return SceneManager.ActiveObjects().SelectMany(g => g.components.OfType<MonoBehaviour>()).OrderBy(b => b.order).ToList();
         }
 
         static void Call(MonoBehaviour b, string method)

@@ -104,16 +104,16 @@ public class JobTests : AppTest
     public void Camera_shows_freezes_and_saves_a_voucher_with_the_date_chosen()
     {
         Launch();
-        Do("tap CameraButton", "frame");
+        Do("tap CameraButton", "tap UpButton 3");
         var camera = (WebCamTexture)Find("Background").GetComponent<RawImage>().texture;
         DateTime today = DateTime.Today;
         Do("tap FreezeButton", "frame");
         Assert.False(camera.isPlaying);
         Do("tap FreezeButton", "frame");
         Assert.True(camera.isPlaying);
-        Assert.Equal(new[] { today.Day.ToString(), today.ToString("MMM"), today.Year.ToString() }, Texts("SavePanel"));
+        Assert.Equal(new[] { today.Day.ToString(), today.ToString("MMM"), (today.Year + 1).ToString() }, Texts("SavePanel"));
 
-        Do("tap UpButton 3", "frame", "tap SaveButton", "frame 3");
+        Do("tap SaveButton", "frame 3");
         Assert.Equal("menu", SceneManager.activeScene);
         DateTime expiry = new DateTime(today.Year + 1, today.Month, Math.Min(today.Day, DateTime.DaysInMonth(today.Year + 1, today.Month)));
         Assert.Contains("Exp: " + expiry.ToString("dd-MMM-yy"), Texts());
