@@ -85,6 +85,13 @@ public class MobileNotification : MonoBehaviour
                 new Color32(0xff, 0x44, 0x44, 255), true, true, true, string.Empty, null, "default", new LocalNotification.Action[0]);
             }
         }
+        // Cancels the IDs past this schedule that a longer one sent before, in this run or an earlier one.
+        for (int i = schedule.Count + 1; i <= PlayerPrefs.GetInt("notifyCount"); i++)
+        {
+            LocalNotification.CancelNotification(i);
+        }
+        PlayerPrefs.SetInt("notifyCount", schedule.Count);
+        PlayerPrefs.Save();
 
     }
 

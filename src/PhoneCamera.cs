@@ -96,6 +96,14 @@ public class PhoneCamera : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        if (backCam != null)
+        {
+            backCam.Stop();
+        }
+    }
+
     public void SaveVoucher()
     {
         // The day comes from DateSelector, which keeps it within the selected month.

@@ -11,6 +11,7 @@ public class VoucherButton : MonoBehaviour
     public Button restoreButton;
     SaveEntry entry;
     ScrollList scrollList;
+    Sprite loadedSprite;
 
     public void SetUp(int _listName, SaveEntry _saveEntry, ScrollList _scrollList)
     {
@@ -43,6 +44,13 @@ public class VoucherButton : MonoBehaviour
         new Rect(0, 0, texture.width, texture.height),
         new Vector2(0.0f, 0.0f));
 
+        // Frees the texture and sprite that this pooled button showed before.
+        if (loadedSprite != null)
+        {
+            Destroy(loadedSprite.texture);
+            Destroy(loadedSprite);
+        }
+        loadedSprite = s;
         voucherImage.sprite = s;
         voucherImage.preserveAspect = true;
 

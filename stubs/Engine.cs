@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's object model and player loop: game objects, components,
-// transforms, Instantiate and Destroy, scenes, Start/Update and coroutines. Unity is not rebuilt;
-// this is just what the scripts and the host (example/) call.
+// transforms, Instantiate and Destroy, scenes, Start/Update, coroutines and OnDestroy. Unity is
+// not rebuilt; this is just what the scripts and the host (example/) call.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -14,6 +14,17 @@ namespace UnityEngine
     public class Object
     {
         public virtual string name { get; set; }
+        internal bool destroyed;
+
+        // As in Unity, a destroyed object compares equal to null.
+        public static bool operator ==(Object a, Object b)
+        {
+            return ReferenceEquals(a, b) || (a is null || a.destroyed) && (b is null || b.destroyed);
+        }
+
+        public static bool operator !=(Object a, Object b) { return !(a == b); }
+        public override bool Equals(object other) { return base.Equals(other); }
+        public override int GetHashCode() { return base.GetHashCode(); }
 
         public static T Instantiate<T>(T original) where T : Object
         {
@@ -78,6 +89,7 @@ namespace UnityEngine
 
         public static void DestroyImmediate(Object obj)
         {
+            obj.destroyed = true;
             if (obj is GameObject go)
             {
                 go.transform.SetParent(null);
@@ -242,12 +254,12 @@ namespace UnityEngine
             Input.down.Clear();
         }
 
-        static List<MonoBehaviour> Behaviours()
+        internal static List<MonoBehaviour> Behaviours()
         {
             return SceneManager.ActiveObjects().SelectMany(g => g.components.OfType<MonoBehaviour>()).OrderBy(b => b.order).ToList();
         }
 
-        static void Call(MonoBehaviour b, string method)
+        internal static void Call(MonoBehaviour b, string method)
         {
             MethodInfo m = b.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes);
             if (m != null) Run(() => m.Invoke(b, null));
@@ -291,6 +303,10 @@ namespace UnityEngine.SceneManagement
             if (pending == null) return;
             activeScene = pending;
             pending = null;
+            foreach (MonoBehaviour b in PlayerLoop.Behaviours())
+            {
+                if (b.started) PlayerLoop.Call(b, "OnDestroy");
+            }
             roots = new List<GameObject>();
             PlayerLoop.Clear();
             scenes[activeScene]();

@@ -81,5 +81,6 @@ namespace UnityEngine
 
         public void Play() { isPlaying = true; }
         public void Pause() { isPlaying = false; }
+        public void Stop() { isPlaying = false; }
     }
 }

@@ -48,6 +48,7 @@ public class JobTests : AppTest
         Seed(new[] { 10 }, new[] { -2 });
         Launch();
         GameObject voucher = Find("Voucher");
+        Texture2D photo = Find("Photo").GetComponent<Image>().sprite.texture;
 
         Do("tap BinButton");
         Assert.Equal(new[] { "Oops.. Expired (auto-delete after 7 days)", Exp(-2) }, Texts());
@@ -57,6 +58,7 @@ public class JobTests : AppTest
         Assert.Equal(Find("WalletButton").transform.position, Find("SelectLine").transform.position);
         Assert.NotEqual(Find("WalletButton").transform.position, Find("BinButton").transform.position);
         Assert.Same(voucher, Find("Voucher"));
+        Assert.True(photo == null);
     }
 
     [Fact]
@@ -160,7 +162,7 @@ public class JobTests : AppTest
         Do("tap advanceToggle3", "tap intervalToggle2", "tap timeToggle18", "tap ApplyButton");
         Assert.Null(Find("SettingsPanel"));
         DateTime[] expected = new[] { 0, 2, 7, 9 }.Select(d => DateTime.Today.AddDays(d).AddHours(18)).Where(d => d > DateTime.Now).ToArray();
-        Assert.Equal(expected, Enumerable.Range(1, expected.Length).Select(Due));
+        Assert.Equal(expected, LocalNotification.pending.Keys.Select(Due));
         Launch();
         Do("tap SettingsButton");
         Assert.True(IsOn("advanceToggle3") && IsOn("intervalToggle2") && IsOn("timeToggle18"));
