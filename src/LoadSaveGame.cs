@@ -39,7 +39,7 @@ public class LoadSaveGame : MonoBehaviour
         {
             // Matches by reference, so only the exact object passed is removed, not an equal copy;
             // looping backward keeps the indexes valid during RemoveAt.
-            if ((object)loadedData.SavedList[i] == (object)_entryToRemove)
+            if (loadedData.SavedList[i] == _entryToRemove)
             {
                 loadedData.SavedList.RemoveAt(i);
             }
@@ -54,7 +54,7 @@ public class LoadSaveGame : MonoBehaviour
     {
         for (int i = loadedData.BinList.Count - 1; i >= 0; i--)
         {
-            if ((object)loadedData.BinList[i] == (object)_entryToRemove)
+            if (loadedData.BinList[i] == _entryToRemove)
             {
                 if (deleteFile)
                 {

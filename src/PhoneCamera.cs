@@ -91,7 +91,7 @@ public class PhoneCamera : MonoBehaviour
         else
         {
             // Height over width, for example 720 / 1280 = 0.5625.
-            float ratio = (float)backCam.height / (float)backCam.width;
+            float ratio = (float)backCam.height / backCam.width;
             fit.aspectRatio = ratio;
         }
     }
