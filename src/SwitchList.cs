@@ -8,9 +8,7 @@ public class SwitchList : MonoBehaviour
 
     public void MoveSelectLine(Button myButton)
     {
-        Vector3 transform = myButton.transform.position;
-
-        selectLine.transform.position = transform;
+        selectLine.transform.position = myButton.transform.position;
     }
 
     public void ChangeList(int _listName)
