@@ -15,7 +15,7 @@ public class SimpleObjectPool : MonoBehaviour
         // If there are any inactive instances available, pop and return that
         if (inactiveInstances.Count > 0)
         {
-            spawnedGameObject = inactiveInstances.Pop(); ;
+            spawnedGameObject = inactiveInstances.Pop();
         }
         else // Otherwise, create a new instance
         {
